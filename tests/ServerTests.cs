@@ -28,5 +28,13 @@ namespace AgilePointServer.Tests
             Assert.Contains ("SaveCompletedByTo", output);
             Assert.DoesNotContain ("MyAgileWork_", output);
         }
+
+        [Fact]
+        public void LogsEachLifecycleEvent ()
+        {
+            string output = Run (0, "alice:Cancelled,bob:Reassigned");
+            foreach (string name in new string [] { "EnterActivityInstance", "AssignWorkItem", "CancelWorkItem", "ReassignWorkItem", "CompleteWorkItem", "LeaveActivityInstance" })
+                Assert.Contains ("MyAgileWork_" + name + ", Activity Instance=Activity1 #1", output);
+        }
     }
 }

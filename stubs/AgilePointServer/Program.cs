@@ -9,7 +9,7 @@ namespace AgilePointServer
     public class Program : IWFAPI
     {
         private Hashtable m_Parameters = new Hashtable ();
-        private Hashtable m_CustomAttrs = new Hashtable ();
+        private SortedList m_CustomAttrs = new SortedList ();
 
         public static int Main (string [] args)
         {
@@ -46,10 +46,21 @@ namespace AgilePointServer
                 WFManualActivityInstance activity = new WFManualActivityInstance { Name = "Activity1", DisplayName = "Activity1 #" + n };
                 WFManualWorkItem [] workItems = Array.ConvertAll (((string) activities [n - 1]).Split (','), s => new WFManualWorkItem { UserID = s.Split (':') [0], Status = s.Split (':') [1] });
                 WFAgileWork work = (WFAgileWork) Activator.CreateInstance (workType, instance, activity);
+                work.EnterActivityInstance (work, new WFActivityInstanceEventArgs ());
+                foreach (WFManualWorkItem item in workItems)
+                {
+                    work.AssignWorkItem (work, new WFGenerateManualWorkItemEventArgs ());
+                    WFManualWorkItemEventArgs itemArgs = new WFManualWorkItemEventArgs { WFApi = server, WorkItems = new WFManualWorkItem [] { item } };
+                    if (item.Status == "Cancelled")
+                        work.CancelWorkItem (work, itemArgs);
+                    if (item.Status == "Reassigned")
+                        work.ReassignWorkItem (work, itemArgs);
+                }
                 work.CompleteWorkItem (work, new WFManualWorkItemEventArgs { WFApi = server, WorkItems = workItems });
+                work.LeaveActivityInstance (work, new WFActivityInstanceEventArgs ());
             }
-            foreach (DictionaryEntry entry in server.Attributes (instance.WorkObjectID))
-                Console.WriteLine ("{0}={1}", entry.Key, entry.Value);
+            foreach (DictionaryEntry entry in server.m_CustomAttrs)
+                Console.WriteLine ("{0}={1}", ((string) entry.Key).Split ('/') [1], entry.Value);
             return 0;
         }
 
@@ -60,19 +71,12 @@ namespace AgilePointServer
 
         public object GetCustomAttr (string workObjectID, string name, bool option)
         {
-            return Attributes (workObjectID) [name];
+            return m_CustomAttrs [workObjectID + "/" + name];
         }
 
         public void SetCustomAttr (string workObjectID, string name, object value)
         {
-            Attributes (workObjectID) [name] = value;
-        }
-
-        private SortedList Attributes (string workObjectID)
-        {
-            if (m_CustomAttrs [workObjectID] == null)
-                m_CustomAttrs [workObjectID] = new SortedList ();
-            return (SortedList) m_CustomAttrs [workObjectID];
+            m_CustomAttrs [workObjectID + "/" + name] = value;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Ascentn.Workflow.Base
     {
         protected WFProcessInstance m_ProcessInstance;
         protected WFManualActivityInstance m_ActivityInstance;
-        public EventHandler CompleteWorkItem;
+        public EventHandler CompleteWorkItem, EnterActivityInstance, LeaveActivityInstance, AssignWorkItem, CancelWorkItem, ReassignWorkItem;
 
         public WFAgileWork (WFProcessInstance instance, WFManualActivityInstance activity)
         {

@@ -12,6 +12,11 @@ namespace SaveParticipantInfoAgileWork
             : base (instance, activity)
         {
             this.CompleteWorkItem += new EventHandler (MyAgileWork_CompleteWorkItem);
+            this.EnterActivityInstance += new EventHandler (MyAgileWork_EnterActivityInstance);
+            this.LeaveActivityInstance += new EventHandler (MyAgileWork_LeaveActivityInstance);
+            this.AssignWorkItem += new EventHandler (MyAgileWork_AssignWorkItem);
+            this.CancelWorkItem += new EventHandler (MyAgileWork_CancelWorkItem);
+            this.ReassignWorkItem += new EventHandler (MyAgileWork_ReassignWorkItem);
         }
 
         private void MyAgileWork_AssignWorkItem (object sender, EventArgs e)
