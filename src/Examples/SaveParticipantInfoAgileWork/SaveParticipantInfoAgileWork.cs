@@ -61,8 +61,7 @@ namespace SaveParticipantInfoAgileWork
         {
             NameValue[] parms = api.GetAgileWorkParameters (this.m_ProcessInstance.DefID, this.m_ActivityInstance.Name);
             IDictionary ht = ShUtil.ToHashtable (parms);
-            object value = ht [parameterName];
-            return value;
+            return ht [parameterName];
         }
 
         private string GetParticipants (WFManualWorkItem [] workItems, string workItemStatus)
@@ -82,10 +81,7 @@ namespace SaveParticipantInfoAgileWork
             }
 
             //  Join the user names with semicolons...
-            string [] users1 = users.ToArray (typeof (string)) as string [];
-            string joinedNames = String.Join (";", users1);
-
-            return joinedNames;
+            return String.Join (";", (string []) users.ToArray (typeof (string)));
         }
 
         private void MyAgileWork_EnterActivityInstance (object sender, EventArgs e)
